@@ -1,0 +1,22 @@
+using Rendanix.Reimbursement;
+using Rendanix.Reimbursement.Service;
+
+var builder = WebApplication.CreateBuilder(args);
+
+builder.Services.AddControllers().AddDynamicApiControllers();
+builder.Services.AddSingleton<SqlSugarScope>();
+builder.Services.AddTransient(typeof(ISqlSugarRepository<>), typeof(SqlSugarRepository<>));
+builder.Services.AddSingleton<ICacheService, MemoryCacheService>();
+builder.Services.AddSingleton<IPatientClient, InProcessPatientClient>();
+builder.Services.AddTransient<IApplyProjectService, ApplyProjectService>();
+builder.Services.AddTransient<IApplyUserService, ApplyUserService>();
+builder.Services.AddTransient<ICostApplyOrderStatusLogService, CostApplyOrderStatusLogService>();
+
+var app = builder.Build();
+app.MapControllers();
+app.Run();
+
+/// <summary>
+/// 程序入口（测试经由 WebApplicationFactory 启动）
+/// </summary>
+public partial class Program;
