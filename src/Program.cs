@@ -11,6 +11,16 @@ builder.Services.AddSingleton<IPatientClient, InProcessPatientClient>();
 builder.Services.AddTransient<IApplyProjectService, ApplyProjectService>();
 builder.Services.AddTransient<IApplyUserService, ApplyUserService>();
 builder.Services.AddTransient<ICostApplyOrderStatusLogService, CostApplyOrderStatusLogService>();
+builder.Services.AddTransient<IApplyProjectSubscriberService, ApplyProjectSubscriberService>();
+builder.Services.AddTransient<IApplyUserSubscriberService, ApplyUserSubscriberService>();
+builder.Services.AddTransient<ICostApplyOrderStatusLogSubscriberService, CostApplyOrderStatusLogSubscriberService>();
+builder.Services.AddTransient<ICostApplyOrderSubscriberService, CostApplyOrderSubscriberService>();
+builder.Services.AddTransient<ICostApplyOrderDetailSubscriberService, CostApplyOrderDetailSubscriberService>();
+builder.Services.AddCap(options =>
+{
+    options.UsePostgreSql(builder.Configuration.GetConnectionString("Cap")!);
+    options.UseInProcessBroker();
+});
 
 var app = builder.Build();
 app.MapControllers();
