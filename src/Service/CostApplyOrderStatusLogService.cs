@@ -120,9 +120,10 @@ public class CostApplyOrderStatusLogService : ICostApplyOrderStatusLogService
         else
         {
             //状态不能重复
-            OrderStatus? prevOrderStatus = await _repository.AsQueryable().Where(x => x.CostOrderId == request.CostOrderId)?.OrderByDescending(x => x.CreateTime)?.Select(x => x.OrderStatus)?.FirstAsync(cancellationToken);
+            OrderStatus? prevOrderStatus = await _repository.AsQueryable().Where(x => x.CostOrderId == request.CostOrderId)?.OrderByDescending(x => x.CreateTime)?.Select(x => (OrderStatus?)x.OrderStatus)?.FirstAsync(cancellationToken);
             // Compared only with the newest record for the same cost order by create time, so A,
-            // B, A is logged three times while A, A is logged once.
+            // B, A is logged three times while A, A is logged once. With no log yet the read gives
+            // null, so the first log is always added.
             if (prevOrderStatus.HasValue && prevOrderStatus == request.OrderStatus)
             {
                 // A repeat of the latest status counts as success, so retried submissions add no
