@@ -348,16 +348,15 @@ public class ApplyUserService(
                 (bool addResult, long _, long resultId) = await UpdateAsync(request.Data, cancellationToken);
                 if (addResult)
                 {
-                    // After an update BusinessId is set to the patient id (the third tuple item).
-                    // After an insert below it is set to the local row id (the second). The two
-                    // branches report different kinds of id.
+                    // After an update, as after an insert below, BusinessId is set to the patient
+                    // id (the third tuple item), the id that a sync delete looks the row up by.
                     request.BusinessId = resultId;
                 }
                 result = addResult ? SyncResult.Success(request.TableName, request.Id, request.BusinessId) : SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
             }
             else
             {
-                (bool addResult, long resultId, long _) = await AddAsync(request.Data, cancellationToken);
+                (bool addResult, long _, long resultId) = await AddAsync(request.Data, cancellationToken);
                 if (addResult)
                 {
                     request.BusinessId = resultId;
