@@ -97,7 +97,8 @@ public class AppFixture : WebApplicationFactory<Program>, IAsyncLifetime
 public class AppCollection : ICollectionFixture<AppFixture>;
 
 /// <summary>
-/// Records the messages published to the test topics: sync results are kept by their TableName.
+/// Records the messages published to the test topics (sync results, by their TableName) and, in a
+/// group of its own, the order ids of the twice-apply-cost refreshes.
 /// </summary>
 public class Probe : ICapSubscribe
 {
@@ -109,6 +110,11 @@ public class Probe : ICapSubscribe
 
     [CapSubscribe("test.result")]
     public void Result(SyncResult result) => Results[result.TableName!] = result;
+
+    public static readonly ConcurrentDictionary<long, int> Refreshed = new();
+
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrder:RefreshTwiceApplyCost", Group = "test")]
+    public void Refresh(long costOrderId) => Refreshed.AddOrUpdate(costOrderId, 1, (_, n) => n + 1);
 }
 
 /// <summary>
