@@ -11,6 +11,7 @@ builder.Services.AddSingleton<IPatientClient, InProcessPatientClient>();
 builder.Services.AddTransient<IApplyProjectService, ApplyProjectService>();
 builder.Services.AddTransient<IApplyUserService, ApplyUserService>();
 builder.Services.AddTransient<ICostApplyOrderStatusLogService, CostApplyOrderStatusLogService>();
+builder.Services.AddTransient<ICostApplyOrderService, CostApplyOrderService>();
 builder.Services.AddTransient<ICostApplyOrderDetailService, CostApplyOrderDetailService>();
 builder.Services.AddTransient<IApplyProjectSubscriberService, ApplyProjectSubscriberService>();
 builder.Services.AddTransient<IApplyUserSubscriberService, ApplyUserSubscriberService>();
