@@ -22,6 +22,7 @@ public class ApplyProjectTests(AppFixture app)
         var page = await app.GetAsync<PageOf<ApplyProjectItemResponse>>($"ApplyProject/page?itemCoding={coding}&page=1&size=1");
         Assert.Equal(2, page.Total);
         Assert.Equal(second.Id, page.Items.Single().Id);
+        Assert.Equal(first.Id, (await app.GetAsync<PageOf<ApplyProjectItemResponse>>($"ApplyProject/page?itemCoding={coding}&page=2&size=1")).Items.Single().Id);
         var byName = await app.GetAsync<PageOf<ApplyProjectItemResponse>>($"ApplyProject/page?itemName={first.ItemName}");
         Assert.Equal(first.Id, byName.Items.Single().Id);
         Assert.Equal(2, (await app.GetAsync<List<ApplyProjectItemResponse>>($"ApplyProject/GetList?itemCoding={coding}")).Count);
