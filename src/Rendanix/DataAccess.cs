@@ -1,6 +1,5 @@
 using System.Linq.Expressions;
 using System.Reflection;
-using Mapster;
 using SqlSugar;
 
 namespace Rendanix.DataAccess.SqlSugar;
@@ -77,9 +76,8 @@ public static class SugarQueryableExtensions
     {
         var requested = request?.OrderField.HasVal() == true
             && typeof(T).GetProperty(request.OrderField!, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase) != null;
-        return requested
-            ? query.OrderBy($"{request!.OrderField} {(request.IsDesc ? "desc" : "asc")}")
-            : query.OrderBy($"{orderField} {(defaultIsDesc ? "desc" : "asc")}");
+        var (field, isDesc) = requested ? (request!.OrderField, request.IsDesc) : (orderField, defaultIsDesc);
+        return query.OrderBy($"{field} {(isDesc ? "desc" : "asc")}");
     }
 
     /// <summary>
