@@ -62,7 +62,7 @@ public class CostApplyOrderTests(AppFixture app)
         Assert.True(await app.SetAsync("CostApplyOrder/SetOrderStatus", new ChangeOrderStatusRequest { Id = order.Id, OrderStatus = OrderStatus.Approved, AudioName = "auditor", AuditOpinion = "ok" }));
         Assert.Equal(OrderStatus.Approved, (await Row(order.Id)).OrderStatus);
         var log = (await app.GetAsync<List<CostApplyOrderStatusLogItemResponse>>("CostApplyOrderStatusLog/GetList")).Single(x => x.CostOrderId == order.Id);
-        Assert.Equal((OrderStatus.Pending, OrderStatus.Approved, "auditor", "ok"), (log.BeforOrderStatus, log.OrderStatus, log.AudioName, log.AuditOpinion));
+        Assert.Equal((OrderStatus.Pending, OrderStatus.Approved, "auditor", "ok", 7L), (log.BeforOrderStatus, log.OrderStatus, log.AudioName, log.AuditOpinion, log.TenantId));
         Assert.True(log.AudioDate > DateTime.Now.AddMinutes(-1));
 
         await AppFixture.Refused(app.PostAsync("CostApplyOrder/SetOrderStatus", new { order.Id, OrderStatus = 7 }), ErrorCode.D1505);

@@ -110,6 +110,7 @@ public class CostApplyOrderService : ICostApplyOrderService
             result = await _statusLogService.SetAsync(new SetCostApplyOrderStatusLogRequest
             {
                 CostOrderId = item.Id,
+                TenantId = item.TenantId,
                 BeforOrderStatus = beforOrderStatus!.Value,
                 OrderStatus = request.OrderStatus,
                 AudioAccount = request.AudioAccount,
