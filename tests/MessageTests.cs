@@ -96,7 +96,7 @@ public class MessageTests(AppFixture app)
     }
 
     [Fact]
-    public async Task ApplyUser_sync_reports_the_patient_id_so_a_later_sync_delete_finds_the_row()
+    public async Task ApplyUser_sync_reports_the_patient_id_so_a_later_sync_delete_finds_the_row_and_keeps_a_given_one()
     {
         var card = Unique();
         var added = await Sync(app, "ApplyUser", new SyncRequest<SetApplyUserRequest> { Data = new() { Name = "n", IdCardNum = card } });
@@ -109,6 +109,11 @@ public class MessageTests(AppFixture app)
         await Sync(app, "ApplyUser", new SyncRequest<SetApplyUserRequest> { IsDeleted = true, BusinessId = added.BusinessId });
         Assert.Empty(await Users(card));
         Assert.Null(await app.Get<IPatientClient>().GetAsync(new KeyPatientRequest { Id = row.PatientId }));
+
+        // A card the registry does not know yet keeps the patient id that BusinessId gives.
+        var patientId = Random.Shared.NextInt64(1, long.MaxValue);
+        var given = await Sync(app, "ApplyUser", new SyncRequest<SetApplyUserRequest> { BusinessId = patientId, Data = new() { Name = "n", IdCardNum = card + "b" } });
+        Assert.Equal((patientId, patientId), (given.BusinessId, (await Users(card + "b")).Single().PatientId));
     }
 
     [Fact]

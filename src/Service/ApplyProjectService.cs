@@ -291,7 +291,7 @@ namespace Rendanix.Reimbursement.Service
             // still returns false.
             if (result?.SyncStatus == SyncStatus.Success && !string.IsNullOrWhiteSpace(request.ResultEventId))
             {
-                await _provider.GetService<ICapPublisher>()?.PublishAsync(request.ResultEventId, result, cancellationToken: cancellationToken)!;
+                await (_provider.GetService<ICapPublisher>()?.PublishAsync(request.ResultEventId, result, cancellationToken: cancellationToken) ?? Task.CompletedTask);
                 return true;
             }
             return false;

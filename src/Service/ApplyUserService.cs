@@ -324,16 +324,16 @@ public class ApplyUserService(
             if (request.Data.IdCardNum.HasVal())
             {
                 // The registry lookup by card type and number wins over the BusinessId above. If
-                // it returns 0 or less, BusinessId is left unchanged but Data.PatientId keeps that
-                // value.
-                request.Data.PatientId = await _client.GetIdAsync(new()
+                // it finds no patient, both keep what they had, so a patient id from BusinessId
+                // stays.
+                var patientId = await _client.GetIdAsync(new()
                 {
                     CardType = request.Data.CardType,
                     IdCardNum = request.Data.IdCardNum
                 }, cancellationToken);
-                if (request.Data.PatientId > 0)
+                if (patientId > 0)
                 {
-                    request.BusinessId = request.Data.PatientId;
+                    request.BusinessId = request.Data.PatientId = patientId;
                 }
             }
             // Matching on card type and number makes the sync update an existing row even when the
@@ -369,7 +369,7 @@ public class ApplyUserService(
         if (result is { SyncStatus: SyncStatus.Success } && !string.IsNullOrWhiteSpace(request.ResultEventId))
         {
             // The publisher is resolved per call from the provider.
-            await _provider.GetService<DotNetCore.CAP.ICapPublisher>()?.PublishAsync(request.ResultEventId, result, cancellationToken: cancellationToken)!;
+            await (_provider.GetService<DotNetCore.CAP.ICapPublisher>()?.PublishAsync(request.ResultEventId, result, cancellationToken: cancellationToken) ?? Task.CompletedTask);
             return true;
         }
         return false;
@@ -459,11 +459,8 @@ public class ApplyUserService(
         if (result && item.HasVal())
         {
             item.PatientId = setPatientRequest.Id;
-            if (await _repository.InsertAsync(item, cancellationToken))
-            {
-                // Success requires the insert to have assigned a positive Id.
-                result = item.Id > 0;
-            }
+            // Success requires the insert to succeed and to have assigned a positive Id.
+            result = await _repository.InsertAsync(item, cancellationToken) && item.Id > 0;
         }
         if (result) RemoveSimplesCache();
         // On failure both ids are returned as 0.

@@ -278,7 +278,7 @@ public class CostApplyOrderStatusLogService : ICostApplyOrderStatusLogService
             var capPublisher = _provider.GetService<ICapPublisher>();
             // The result goes to the event named by the caller, carrying the table name, source Id
             // and business Id.
-            await capPublisher?.PublishAsync(request.ResultEventId, result, cancellationToken: cancellationToken);
+            await (capPublisher?.PublishAsync(request.ResultEventId, result, cancellationToken: cancellationToken) ?? Task.CompletedTask);
             return true;
         }
 
