@@ -29,7 +29,7 @@ namespace Rendanix.Reimbursement.DataEntity
 		[Required, Key]
         [DisplayName("主键Id")]
         [Display(Name = "主键Id")]
-        [SugarColumn(IsPrimaryKey = true, ColumnDescription = $"主键Id")]
+        [SugarColumn(IsPrimaryKey = true, ColumnDescription = "主键Id")]
 		public virtual long Id { get; set; }
 
         /// <summary>

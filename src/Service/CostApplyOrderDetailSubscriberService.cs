@@ -27,7 +27,7 @@ public class CostApplyOrderDetailSubscriberService : BaseCapSubscribe<ICostApply
     /// </summary>
     [Description("设置费用报销订单费用明细信息")]
     [Produces(typeof(SetCostApplyOrderDetailRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderDetail:Set", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderDetail:Set", false)]
     public virtual Task SetAsync(SetCostApplyOrderDetailRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderDetailService service) => service.SetAsync(request, cancellationToken));
 
     /// <summary>
@@ -35,7 +35,7 @@ public class CostApplyOrderDetailSubscriberService : BaseCapSubscribe<ICostApply
     /// </summary>
     [Description("设置费用报销订单费用明细信息医保类型")]
     [Produces(typeof(SetMedicareTypeRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderDetail:SetMedicareType", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderDetail:SetMedicareType", false)]
     public virtual Task SetMedicareTypeAsync(SetMedicareTypeRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderDetailService service) => service.SetMedicareTypeAsync(request, cancellationToken));
 
     /// <summary>
@@ -43,7 +43,7 @@ public class CostApplyOrderDetailSubscriberService : BaseCapSubscribe<ICostApply
     /// </summary>
     [Description("设置费用报销订单费用明细信息费用来源")]
     [Produces(typeof(SetCostsRootInRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderDetail:SetCostsRootIn", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderDetail:SetCostsRootIn", false)]
     public virtual Task SetCostsRootInAsync(SetCostsRootInRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderDetailService service) => service.SetCostsRootInAsync(request, cancellationToken));
 
     /// <summary>
@@ -51,7 +51,7 @@ public class CostApplyOrderDetailSubscriberService : BaseCapSubscribe<ICostApply
     /// </summary>
     [Description("设置费用报销订单项目二次报销比例")]
     [Produces(typeof(SetTwiceRatioRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderDetail:SetTwiceRatio", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderDetail:SetTwiceRatio", false)]
     public virtual Task SetTwiceRatioAsync(SetTwiceRatioRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderDetailService service) => service.SetTwiceRatioAsync(request, cancellationToken));
 
     /// <summary>
@@ -59,7 +59,7 @@ public class CostApplyOrderDetailSubscriberService : BaseCapSubscribe<ICostApply
     /// </summary>
     [Description("设置费用报销订单费用明细信息启/禁用状态")]
     [Produces(typeof(SetStatusRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderDetail:SetStatus", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderDetail:SetStatus", false)]
     public virtual Task SetStatusAsync(SetStatusRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderDetailService service) => service.SetStatusAsync(request, cancellationToken));
 
     /// <summary>
@@ -67,7 +67,7 @@ public class CostApplyOrderDetailSubscriberService : BaseCapSubscribe<ICostApply
     /// </summary>
     [DisplayName("同步费用报销订单费用明细信息")]
     [Produces(typeof(SyncRequest<SetCostApplyOrderDetailRequest>))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderDetail:Sync", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderDetail:Sync", false)]
     public virtual Task SyncAsync(SyncRequest<SetCostApplyOrderDetailRequest> request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderDetailService service) => service.SyncAsync(request, cancellationToken));
 
     /// <summary>
@@ -75,6 +75,6 @@ public class CostApplyOrderDetailSubscriberService : BaseCapSubscribe<ICostApply
     /// </summary>
     [Description("删除费用报销订单费用明细信息")]
     [Produces(typeof(KeyCostApplyOrderDetailRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderDetail:Delete", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderDetail:Delete", false)]
     public virtual Task DeleteAsync(KeyCostApplyOrderDetailRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderDetailService service) => service.DeleteAsync(request, cancellationToken));
 }

@@ -27,7 +27,7 @@ public class CostApplyOrderStatusLogSubscriberService : BaseCapSubscribe<ICostAp
     /// </summary>
     [Description("设置费用报销订单状态更改日志记录信息")]
     [Produces(typeof(SetCostApplyOrderStatusLogRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderStatusLog:Set", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderStatusLog:Set", false)]
     public virtual Task SetAsync(SetCostApplyOrderStatusLogRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderStatusLogService service) => service.SetAsync(request, cancellationToken));
 
     /// <summary>
@@ -35,7 +35,7 @@ public class CostApplyOrderStatusLogSubscriberService : BaseCapSubscribe<ICostAp
     /// </summary>
     [Description("设置费用报销订单状态更改日志记录信息报销单流程状态变化前状态")]
     [Produces(typeof(SetOrderStatusRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderStatusLog:SetBeforOrderStatus", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderStatusLog:SetBeforOrderStatus", false)]
     public virtual Task SetBeforOrderStatusAsync(SetOrderStatusRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderStatusLogService service) => service.SetBeforOrderStatusAsync(request, cancellationToken));
 
     /// <summary>
@@ -43,7 +43,7 @@ public class CostApplyOrderStatusLogSubscriberService : BaseCapSubscribe<ICostAp
     /// </summary>
     [Description("设置费用报销订单状态更改日志记录信息报销单流程状态")]
     [Produces(typeof(SetOrderStatusRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderStatusLog:SetOrderStatus", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderStatusLog:SetOrderStatus", false)]
     public virtual Task SetOrderStatusAsync(SetOrderStatusRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderStatusLogService service) => service.SetOrderStatusAsync(request, cancellationToken));
 
     /// <summary>
@@ -51,7 +51,7 @@ public class CostApplyOrderStatusLogSubscriberService : BaseCapSubscribe<ICostAp
     /// </summary>
     [Description("设置费用报销订单状态更改日志记录信息启/禁用状态")]
     [Produces(typeof(SetStatusRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderStatusLog:SetStatus", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderStatusLog:SetStatus", false)]
     public virtual Task SetStatusAsync(SetStatusRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderStatusLogService service) => service.SetStatusAsync(request, cancellationToken));
 
     /// <summary>
@@ -59,7 +59,7 @@ public class CostApplyOrderStatusLogSubscriberService : BaseCapSubscribe<ICostAp
     /// </summary>
     [DisplayName("同步费用报销订单状态更改日志记录信息")]
     [Produces(typeof(SyncRequest<SetCostApplyOrderStatusLogRequest>))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderStatusLog:Sync", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderStatusLog:Sync", false)]
     public virtual Task SyncAsync(SyncRequest<SetCostApplyOrderStatusLogRequest> request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderStatusLogService service) => service.SyncAsync(request, cancellationToken));
 
     /// <summary>
@@ -67,6 +67,6 @@ public class CostApplyOrderStatusLogSubscriberService : BaseCapSubscribe<ICostAp
     /// </summary>
     [Description("删除费用报销订单状态更改日志记录信息")]
     [Produces(typeof(KeyCostApplyOrderStatusLogRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrderStatusLog:Delete", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrderStatusLog:Delete", false)]
     public virtual Task DeleteAsync(KeyCostApplyOrderStatusLogRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderStatusLogService service) => service.DeleteAsync(request, cancellationToken));
 }

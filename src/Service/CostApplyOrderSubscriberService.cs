@@ -27,7 +27,7 @@ public class CostApplyOrderSubscriberService : BaseCapSubscribe<ICostApplyOrderS
     /// </summary>
     [Description("设置费用报销订单信息")]
     [Produces(typeof(SetCostApplyOrderRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrder:Set", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrder:Set", false)]
     public virtual Task SetAsync(SetCostApplyOrderRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderService service) => service.SetAsync(request, cancellationToken));
 
     /// <summary>
@@ -35,7 +35,7 @@ public class CostApplyOrderSubscriberService : BaseCapSubscribe<ICostApplyOrderS
     /// </summary>
     [Description("设置费用报销订单信息性别")]
     [Produces(typeof(SetGenderRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrder:SetGender", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrder:SetGender", false)]
     public virtual Task SetGenderAsync(SetGenderRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderService service) => service.SetGenderAsync(request, cancellationToken));
 
     /// <summary>
@@ -43,7 +43,7 @@ public class CostApplyOrderSubscriberService : BaseCapSubscribe<ICostApplyOrderS
     /// </summary>
     [Description("设置费用报销订单信息费用来源")]
     [Produces(typeof(SetCostsRootInRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrder:SetCostsRootIn", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrder:SetCostsRootIn", false)]
     public virtual Task SetCostsRootInAsync(SetCostsRootInRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderService service) => service.SetCostsRootInAsync(request, cancellationToken));
 
     /// <summary>
@@ -51,7 +51,7 @@ public class CostApplyOrderSubscriberService : BaseCapSubscribe<ICostApplyOrderS
     /// </summary>
     [Description("设置费用报销订单信息报销单流程状态")]
     [Produces(typeof(ChangeOrderStatusRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrder:SetOrderStatus", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrder:SetOrderStatus", false)]
     public virtual Task SetOrderStatusAsync(ChangeOrderStatusRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderService service) => service.SetOrderStatusAsync(request, cancellationToken));
 
     /// <summary>
@@ -59,7 +59,7 @@ public class CostApplyOrderSubscriberService : BaseCapSubscribe<ICostApplyOrderS
     /// </summary>
     [Description("设置费用报销订单信息启/禁用状态")]
     [Produces(typeof(SetStatusRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrder:SetStatus", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrder:SetStatus", false)]
     public virtual Task SetStatusAsync(SetStatusRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderService service) => service.SetStatusAsync(request, cancellationToken));
 
     /// <summary>
@@ -67,7 +67,7 @@ public class CostApplyOrderSubscriberService : BaseCapSubscribe<ICostApplyOrderS
     /// </summary>
     [DisplayName("同步费用报销订单信息")]
     [Produces(typeof(SyncRequest<SetCostApplyOrderRequest>))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrder:Sync", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrder:Sync", false)]
     public virtual Task SyncAsync(SyncRequest<SetCostApplyOrderRequest> request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderService service) => service.SyncAsync(request, cancellationToken));
 
     /// <summary>
@@ -75,7 +75,7 @@ public class CostApplyOrderSubscriberService : BaseCapSubscribe<ICostApplyOrderS
     /// </summary>
     [Description("删除费用报销订单信息")]
     [Produces(typeof(KeyCostApplyOrderRequest))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrder:Delete", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrder:Delete", false)]
     public virtual Task DeleteAsync(KeyCostApplyOrderRequest request, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderService service) => service.DeleteAsync(request, cancellationToken));
 
     /// <summary>
@@ -83,6 +83,6 @@ public class CostApplyOrderSubscriberService : BaseCapSubscribe<ICostApplyOrderS
     /// </summary>
     [Description("刷新二次报销费用")]
     [Produces(typeof(long))]
-    [CapSubscribe($"Rendanix.Reimbursement.CostApplyOrder:RefreshTwiceApplyCost", false)]
+    [CapSubscribe("Rendanix.Reimbursement.CostApplyOrder:RefreshTwiceApplyCost", false)]
     public virtual Task RefreshTwiceApplyCostAsync(long id, CancellationToken cancellationToken = default) => ExecuteAsync((ICostApplyOrderService service) => service.RefreshTwiceApplyCostAsync(id, cancellationToken));
 }
