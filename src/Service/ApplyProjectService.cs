@@ -183,13 +183,13 @@ namespace Rendanix.Reimbursement.Service
             // This starts as true, so an id with no record returns true and still refreshes the
             // cache.
             bool result = true;
-            var role = await _repository.AsQueryable()
+            var item = await _repository.AsQueryable()
                 .FirstAsync(x => x.Id == request.Id, cancellationToken);
-            if (role.HasVal())
+            if (item.HasVal())
             {
                 // Null properties are skipped, so the write only touches Status and, when
                 // enabling, ActiveTime.
-                result = await _repository.AsUpdateable(role)
+                result = await _repository.AsUpdateable(item)
                     .ReSetValue(x =>
                     {
                         x.Status = request.Status;
@@ -242,8 +242,7 @@ namespace Rendanix.Reimbursement.Service
                 {
                     // An existing row with the same ItemName takes precedence over BusinessId. The
                     // sync then updates that row, and its id is reported back as BusinessId.
-                    var isGetId = false;
-                    if (!isGetId && request.Data.ItemName.HasVal())
+                    if (request.Data.ItemName.HasVal())
                     {
                         if(await _repository.IsAnyAsync(x=> x.ItemName == request.Data.ItemName,cancellationToken))
                         {
@@ -255,7 +254,6 @@ namespace Rendanix.Reimbursement.Service
                             if (request.Data.Id > 0)
                             {
                                 request.BusinessId = request.Data.Id;
-                                isGetId = true;
                             }
                         }
                     }
