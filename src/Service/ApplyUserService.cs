@@ -51,10 +51,10 @@ public class ApplyUserService(
         // so that personal details can be filled in for the rows shown.
         if (!isQuery) patients = await _client.GetListAsync(new()
         {
-            Ids = [.. result!.Select(x => x.PatientId)]
+            Ids = [.. result.Select(x => x.PatientId)]
         }, cancellationToken);
         // Rows whose patient is not in the registry keep only their local columns.
-        if (patients.HasVal()) result!.ForEach(item =>
+        if (patients.HasVal()) result.ForEach(item =>
         {
             PatientItemResponse? patient = patients.FirstOrDefault(x => x.Id == item.PatientId);
             if (patient.HasVal())
@@ -81,7 +81,7 @@ public class ApplyUserService(
         });
 
         // The total comes from the local query, not from the registry result.
-        return new PagedList<ApplyUserItemResponse>(result!, total, request.Page, request.Size);
+        return new PagedList<ApplyUserItemResponse>(result, total, request.Page, request.Size);
     }
     /// <summary>
     /// 获取报销对象信息列表
@@ -113,9 +113,9 @@ public class ApplyUserService(
         // With no registry filter, the registry is queried with the ids of all local rows.
         if (!isQuery) patients = await _client.GetListAsync(new()
         {
-            Ids = [.. result!.Select(x => x.PatientId)]
+            Ids = [.. result.Select(x => x.PatientId)]
         }, cancellationToken);
-        if (patients.HasVal()) result!.ForEach(item =>
+        if (patients.HasVal()) result.ForEach(item =>
         {
             PatientItemResponse? patient = patients.FirstOrDefault(x => x.Id == item.PatientId);
             if (patient.HasVal())
@@ -140,7 +140,7 @@ public class ApplyUserService(
                 item.Introduction = patient.Introduction;
             }
         });
-        return result!;
+        return result;
     }
 
     /// <summary>
@@ -188,7 +188,7 @@ public class ApplyUserService(
                     result.EmergencyPhone = patient.EmergencyPhone;
                     result.EmergencyAddress = patient.EmergencyAddress;
                     result.Introduction = patient.Introduction;
-                };
+                }
             }
         }
         else if (request.PatientId > 0)
@@ -223,7 +223,7 @@ public class ApplyUserService(
                 result.EmergencyPhone = patient.EmergencyPhone;
                 result.EmergencyAddress = patient.EmergencyAddress;
                 result.Introduction = patient.Introduction;
-            };
+            }
         }
         return result;
     }
@@ -345,14 +345,14 @@ public class ApplyUserService(
             // The Id must still exist locally, so a stale Id from the sender turns into an insert.
             if (request.Data.Id > 0 && await _repository.IsAnyAsync(x => x.Id == request.Data.Id, cancellationToken))
             {
-                (bool addResult, long _, long resultId) = await UpdateAsync(request.Data, cancellationToken);
-                if (addResult)
+                (bool updateResult, long _, long resultId) = await UpdateAsync(request.Data, cancellationToken);
+                if (updateResult)
                 {
                     // After an update, as after an insert below, BusinessId is set to the patient
                     // id (the third tuple item), the id that a sync delete looks the row up by.
                     request.BusinessId = resultId;
                 }
-                result = addResult ? SyncResult.Success(request.TableName, request.Id, request.BusinessId) : SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
+                result = updateResult ? SyncResult.Success(request.TableName, request.Id, request.BusinessId) : SyncResult.Fail(request.TableName, request.Id, request.BusinessId);
             }
             else
             {
@@ -524,7 +524,7 @@ public class ApplyUserService(
         {
             throw Oops.Oh(ErrorCode.D1002);
         }
-        var patientId = item!.PatientId;
+        var patientId = item.PatientId;
         // The local row is soft-deleted first and the registry record second. If the registry call
         // fails, the method returns false and the cache is kept, although the local row is already
         // marked deleted.
@@ -584,7 +584,7 @@ public class ApplyUserService(
             var users = await GetSimplesFromCacheAsync(cancellationToken: cancellationToken);
             SimplePersonnel? user = null;
             result = [];
-            foreach (SimplePersonnel patient in patients!)
+            foreach (SimplePersonnel patient in patients)
             {
                 // Patients are matched to local rows by card type plus number, not by patient id.
                 user = users.FirstOrDefault(x => x.CardType == patient.CardType && x.IdCardNum == patient.IdCardNum);
