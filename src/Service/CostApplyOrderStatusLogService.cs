@@ -105,7 +105,7 @@ public class CostApplyOrderStatusLogService : ICostApplyOrderStatusLogService
         if (request.Id > 0 && await _repository.IsAnyAsync(x => x.Id == request.Id, cancellationToken))
         {
             //状态不能更改
-            OrderStatus? prevOrderStatus = await _repository.AsQueryable().Where(x => x.Id == request.Id)?.Select(x => x.OrderStatus)?.FirstAsync(cancellationToken);
+            OrderStatus? prevOrderStatus = await _repository.AsQueryable().Where(x => x.Id == request.Id).Select(x => x.OrderStatus).FirstAsync(cancellationToken);
             // An existing record keeps its order status for good; status changes must be logged as
             // new records, not edits.
             if (prevOrderStatus.HasValue && prevOrderStatus != request.OrderStatus)
@@ -120,7 +120,7 @@ public class CostApplyOrderStatusLogService : ICostApplyOrderStatusLogService
         else
         {
             //状态不能重复
-            OrderStatus? prevOrderStatus = await _repository.AsQueryable().Where(x => x.CostOrderId == request.CostOrderId)?.OrderByDescending(x => x.CreateTime)?.Select(x => (OrderStatus?)x.OrderStatus)?.FirstAsync(cancellationToken);
+            OrderStatus? prevOrderStatus = await _repository.AsQueryable().Where(x => x.CostOrderId == request.CostOrderId).OrderByDescending(x => x.CreateTime).Select(x => (OrderStatus?)x.OrderStatus).FirstAsync(cancellationToken);
             // Compared only with the newest record for the same cost order by create time, so A,
             // B, A is logged three times while A, A is logged once. With no log yet the read gives
             // null, so the first log is always added.
